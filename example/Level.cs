@@ -39,6 +39,16 @@ public static class Level {
             Box(wall, at.x != 0 ? new Vector3(1, 3, 40) : new Vector3(40, 3, 1), false);
         }
 
+        GameObject spikes = Make("Spikes", new Vector3(-4, 0.5f, 4), "Hurt");
+        Box(spikes, new Vector3(2, 1, 2), true);
+        GameObject button = Make("Button", new Vector3(4, 1, 4));
+        Box(button, new Vector3(0.5f, 1, 0.5f), true);
+        button.AddComponent<AudioSource>().clip = Resources.Load("Sounds/button") as AudioClip;
+        ButtonController buttonController = button.AddComponent<ButtonController>();
+        buttonController.linkedDoors = new[] { Make("Door", new Vector3(6, 1.5f, 6)) };
+        buttonController.rotationType = new[] { "z+" };
+        buttonController.linkedTriggers = new[] { spikes };
+
         Make("HealthCount", Vector3.zero).AddComponent<Text>();
         Make("WaveCount", Vector3.zero).AddComponent<Text>();
         Make("HUD", Vector3.zero).AddComponent<UIManager>();

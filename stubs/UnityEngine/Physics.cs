@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: colliders, the character controller, rigidbodies, raycasts and the navigation agent.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine {
     public class Collider : Component {
@@ -20,8 +21,6 @@ namespace UnityEngine {
             min = mid - half;
             max = mid + half;
         }
-
-        internal bool Live => enabled && this != null && Host.scene.Contains(gameObject);
     }
 
     public class BoxCollider : Collider {
@@ -49,6 +48,20 @@ namespace UnityEngine {
         public Vector3 velocity;
         /// <summary>In radians a second.</summary>
         public Vector3 angularVelocity;
+
+        /// <summary>Unless kinematic, moves by its velocity and comes to rest on a solid collider, where friction stops it.</summary>
+        internal override void Step() {
+            if (isKinematic) return;
+            if (useGravity) velocity += Physics.gravity * Time.deltaTime;
+            Vector3 to = transform.position + velocity * Time.deltaTime;
+            Collider body = GetComponent<Collider>();
+            if (velocity.y <= 0 && body != null && Physics.Land(body, ref to)) {
+                velocity = new Vector3(velocity.x, 0, velocity.z) * 0.9f;
+                angularVelocity *= 0.9f;
+            }
+            transform.position = to;
+            transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * Time.deltaTime * 180 / (float)System.Math.PI, angularVelocity) * transform.rotation;
+        }
     }
 
     public struct RaycastHit {
@@ -88,12 +101,66 @@ namespace UnityEngine {
             return true;
         }
 
+        /// <summary>
+        /// The nearest enabled collider on a layer in layerMask whose box the ray enters within maxDistance,
+        /// triggers too; one whose box holds the origin is not hit.
+        /// </summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask = ~4) {
-            hitInfo = new RaycastHit();
-            return false;
+            hitInfo = new RaycastHit { distance = maxDistance };
+            Vector3 dir = direction.normalized;
+            foreach (Collider collider in Colliders()) {
+                if ((layerMask & 1 << collider.gameObject.layer) == 0) continue;
+                collider.Box(out Vector3 min, out Vector3 max);
+                float enter = float.NegativeInfinity, leave = float.PositiveInfinity;
+                int face = -1;
+                for (int i = 0; i < 3; i++) {
+                    if (dir[i] == 0) {
+                        if (origin[i] < min[i] || origin[i] > max[i]) leave = -1;
+                        continue;
+                    }
+                    float near = ((dir[i] > 0 ? min[i] : max[i]) - origin[i]) / dir[i], far = ((dir[i] > 0 ? max[i] : min[i]) - origin[i]) / dir[i];
+                    if (near > enter) { enter = near; face = i; }
+                    leave = System.Math.Min(leave, far);
+                }
+                if (enter <= 0 || enter > leave || enter > hitInfo.distance) continue;
+                Vector3 normal = Vector3.zero;
+                normal[face] = dir[face] > 0 ? -1 : 1;
+                hitInfo = new RaycastHit { point = origin + dir * enter, normal = normal, distance = enter, collider = collider };
+            }
+            return hitInfo.collider != null;
         }
 
-        internal static void Triggers() { }
+        static List<Collider> Colliders() => Host.scene.SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled).ToList();
+
+        /// <summary>
+        /// Sends OnTriggerEnter, then OnTriggerStay on each later frame and OnTriggerExit when they part, to the
+        /// scripts of both objects whose enabled colliders' boxes overlap, one of them a trigger. A collider
+        /// disabled or destroyed ends its pairs with no message.
+        /// </summary>
+        internal static void Triggers() {
+            List<Collider> colliders = Colliders();
+            HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < colliders.Count; i++) {
+                colliders[i].Box(out Vector3 aMin, out Vector3 aMax);
+                for (int j = i + 1; j < colliders.Count; j++) {
+                    Collider a = colliders[i], b = colliders[j];
+                    b.Box(out Vector3 bMin, out Vector3 bMax);
+                    if (a.gameObject == b.gameObject || !a.isTrigger && !b.isTrigger || aMin.x >= bMax.x || bMin.x >= aMax.x
+                        || aMin.y >= bMax.y || bMin.y >= aMax.y || aMin.z >= bMax.z || bMin.z >= aMax.z) continue;
+                    now.Add((a, b));
+                    Send(touching.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter", a, b);
+                }
+            }
+            foreach ((Collider a, Collider b) in touching) {
+                if (!now.Contains((a, b)) && a.enabled && b.enabled && a != null && b != null) Send("OnTriggerExit", a, b);
+            }
+            touching = now;
+        }
+
+        static void Send(string message, Collider a, Collider b) {
+            foreach (MonoBehaviour script in a.GetComponents<MonoBehaviour>()) script.Send(message, b);
+            foreach (MonoBehaviour script in b.GetComponents<MonoBehaviour>()) script.Send(message, a);
+        }
     }
 
     public class NavMeshAgent : Behaviour {
