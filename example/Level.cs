@@ -49,6 +49,33 @@ public static class Level {
         buttonController.rotationType = new[] { "z+" };
         buttonController.linkedTriggers = new[] { spikes };
 
+        GameObject blood = Make("Blood", Vector3.zero);
+        blood.AddComponent<MeshRenderer>();
+        BloodSplatter splatter = blood.AddComponent<BloodSplatter>();
+        splatter.layerMask = 1 << FloorLayer;
+        splatter.bloodSplats = new[] { new Material { name = "blood1" }, new Material { name = "blood2" }, new Material { name = "blood3" } };
+        Host.Prefab(blood);
+        GameObject enemy = Make("Enemy", Vector3.zero, "Enemy");
+        Box(enemy, new Vector3(1, 2, 1), true);
+        enemy.AddComponent<Rigidbody>().isKinematic = true;
+        enemy.AddComponent<NavMeshAgent>();
+        enemy.AddComponent<AudioSource>();
+        enemy.AddComponent<AudioSource>();
+        enemy.AddComponent<EnemyController>().bloodPrefab = blood;
+        Host.Prefab(enemy);
+
+        // A new game: the wave count is static and outlives the last level.
+        SpawnManager.currWave = 0;
+        SpawnManager spawnManager = Make("SpawnManager", Vector3.zero).AddComponent<SpawnManager>();
+        spawnManager.enemyPrefab = enemy;
+        spawnManager.maxEnemies = 3;
+        for (int wave = 1; wave <= 2; wave++) {
+            GameObject spawner = Make("Spawner" + wave, new Vector3(wave == 1 ? 10 : -10, 1, -10));
+            spawner.transform.parent = spawnManager.transform;
+            Box(spawner, new Vector3(1, 1.5f, 1), true);
+            spawner.AddComponent<EnemySpawner>().targetWave = wave;
+        }
+
         Make("HealthCount", Vector3.zero).AddComponent<Text>();
         Make("WaveCount", Vector3.zero).AddComponent<Text>();
         Make("HUD", Vector3.zero).AddComponent<UIManager>();

@@ -37,6 +37,8 @@ public static class Program {
         string swordText = sword == null ? "gone" : sword.transform.position + (sword.GetComponent<Collider>().enabled ? " on" : " off");
         string playerText = player == null ? "dead" : player.transform.position + " health " + player.GetComponent<PlayerController>().health;
         return $"t={Time.time:F2} player {playerText} | sword {swordText} | camera {GameObject.Find("Main Camera").transform.position}"
+            + $" | wave {SpawnManager.currWave}, {GameObject.FindGameObjectsWithTag("Enemy").Length} enemies, {GameObject.FindGameObjectsWithTag("Ragdoll").Length} ragdolls, "
+            + $"{Object.FindObjectsOfType(typeof(GameObject)).Count(g => ((GameObject)g).GetComponent<BloodSplatter>() != null)} blood splats"
             + $" | door {GameObject.Find("Door").transform.eulerAngles} | spikes {(GameObject.Find("Spikes").GetComponent<Collider>().enabled ? "armed" : "off")}"
             + $" | HUD \"{GameObject.Find("WaveCount").GetComponent<Text>().text}\" \"{GameObject.Find("HealthCount").GetComponent<Text>().text}\"";
     }

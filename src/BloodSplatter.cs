@@ -36,10 +36,10 @@ public class BloodSplatter : MonoBehaviour {
     }
     void Update (){
 	   Debug.DrawRay(startPos, -transform.up * 6, Color.green); 
-        if(bloodSplatCount >= 100){
-            // Once 100 exist, this destroys the entry that is 100 behind the newest, e.g. count
-            // 105 destroys index 5; the list itself never shrinks.
-            Destroy(bloodSplatters[bloodSplatCount-100]);
+        if(bloodSplatCount > 100){
+            // Once more than 100 exist, this destroys the entry that is 100 behind the newest, e.g.
+            // count 105 destroys index 4; the list itself never shrinks.
+            Destroy(bloodSplatters[bloodSplatCount-101]);
         }
     }
 }

@@ -163,16 +163,27 @@ namespace UnityEngine {
         }
     }
 
+    /// <summary>No navigation mesh: an agent walks straight at its destination in the ground plane.</summary>
     public class NavMeshAgent : Behaviour {
         Vector3 destination;
+        bool hasDestination, stopped;
         public int areaMask = -1;
         public float speed = 3.5f;
+
         public bool SetDestination(Vector3 target) {
             destination = target;
-            return true;
+            return hasDestination = true;
         }
-        public float remainingDistance => 0;
-        public void Stop() { }
-        public void Resume() { }
+        public float remainingDistance => Ground(destination - transform.position).magnitude;
+        public void Stop() => stopped = true;
+        public void Resume() => stopped = false;
+
+        internal override void Step() {
+            if (!enabled || stopped || !hasDestination) return;
+            Vector3 way = Ground(destination - transform.position);
+            transform.position += way.magnitude <= speed * Time.deltaTime ? way : way.normalized * speed * Time.deltaTime;
+        }
+
+        static Vector3 Ground(Vector3 v) => new Vector3(v.x, 0, v.z);
     }
 }
