@@ -161,10 +161,11 @@ public class SwordController2 : MonoBehaviour
         // rate.
         swordVelocity /= velocityFalloff;
 
-        Vector3 pointOffset = (transform.position - player.transform.position).normalized * swordDistance;
+        Vector3 pointOffset = transform.position - player.transform.position;
         // Flattening the offset keeps the sword at the set distance in the ground plane, at a
         // fixed height above the player.
         pointOffset.y = 0;
+        pointOffset = pointOffset.normalized * swordDistance;
         transform.position = player.transform.position + pointOffset + new Vector3(0.0f, 0.65f, 0.0f);
     }
 
