@@ -15,8 +15,10 @@ namespace UnityEngine {
             Vector3 mid = transform.position + transform.rotation * new Vector3(center.x * scale.x, center.y * scale.y, center.z * scale.z);
             Vector3 half = Vector3.zero;
             for (int i = 0; i < 3; i++) {
-                Vector3 axis = transform.rotation * new Vector3(i == 0 ? 1 : 0, i == 1 ? 1 : 0, i == 2 ? 1 : 0) * (size[i] * scale[i] / 2);
-                half += new Vector3(System.Math.Abs(axis.x), System.Math.Abs(axis.y), System.Math.Abs(axis.z));
+                Vector3 edge = Vector3.zero;
+                edge[i] = size[i] * scale[i] / 2;
+                edge = transform.rotation * edge;
+                half += new Vector3(System.Math.Abs(edge.x), System.Math.Abs(edge.y), System.Math.Abs(edge.z));
             }
             min = mid - half;
             max = mid + half;
@@ -88,13 +90,11 @@ namespace UnityEngine {
             body.Box(out Vector3 min, out Vector3 max);
             Vector3 from = body.transform.position, move = to - from;
             float below = from.y - min.y, top = float.NegativeInfinity;
-            foreach (GameObject obj in Host.scene) {
-                foreach (Collider ground in obj.GetComponents<Collider>()) {
-                    if (obj == body.gameObject || ground.isTrigger || !ground.enabled) continue;
-                    ground.Box(out Vector3 groundMin, out Vector3 groundMax);
-                    if (min.x + move.x < groundMax.x && max.x + move.x > groundMin.x && min.z + move.z < groundMax.z && max.z + move.z > groundMin.z
-                        && (min.y + max.y) / 2 >= groundMax.y && to.y - below <= groundMax.y + 1e-4f && groundMax.y > top) top = groundMax.y;
-                }
+            foreach (Collider ground in Colliders()) {
+                if (ground.gameObject == body.gameObject || ground.isTrigger) continue;
+                ground.Box(out Vector3 groundMin, out Vector3 groundMax);
+                if (min.x + move.x < groundMax.x && max.x + move.x > groundMin.x && min.z + move.z < groundMax.z && max.z + move.z > groundMin.z
+                    && (min.y + max.y) / 2 >= groundMax.y && to.y - below <= groundMax.y + 1e-4f && groundMax.y > top) top = groundMax.y;
             }
             if (top == float.NegativeInfinity) return false;
             to.y = top + below;
