@@ -27,7 +27,7 @@ public static class iTweenExtensions {
     static float Share(float time) => Mathf.Clamp(Time.deltaTime / time, 0, 1);
 
     static Vector3 ShortWay(Vector3 turn) => new Vector3(ShortWay(turn.x), ShortWay(turn.y), ShortWay(turn.z));
-    static float ShortWay(float degrees) => degrees - 360 * Mathf.Floor((degrees + 180) / 360);
+    static float ShortWay(float degrees) => Mathf.Wrap(degrees + 180) - 180;
 
     class Tween : MonoBehaviour {
         public Vector3 from, turn;
