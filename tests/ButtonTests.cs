@@ -16,7 +16,7 @@ public class ButtonTests : LevelTest {
         Assert.True(SpikesArmed);
         Play("60", "1 Vertical2=1 RightShoulder", "5 Vertical2=1");
         Near(new Vector3(0, 0, 90), Door.eulerAngles);
-        Assert.Equal(1, printed.ToString().Split('\n').Count(l => l.Trim() == "Button plays button"));
+        Assert.Equal(1, Plays("Button", "button"));
         Play("120");
         Near(Vector3.zero, Door.eulerAngles);
         Assert.False(SpikesArmed);

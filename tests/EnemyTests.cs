@@ -10,7 +10,6 @@ public class EnemyTests : LevelTest {
     static GameObject[] Ragdolls => GameObject.FindGameObjectsWithTag("Ragdoll");
     static GameObject[] Splats => Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>().Where(g => g.GetComponent<BloodSplatter>() != null).ToArray();
     static int Health => Player.GetComponent<PlayerController>().health;
-    int Printed(string sound) => printed.ToString().Split('\n').Count(l => l.Contains(" plays " + sound));
 
     [Fact]
     public void EnemiesChaseStopWithinTwoUnitsAndHurtThePlayerOncePerInvincibilityWindow() {
@@ -37,10 +36,10 @@ public class EnemyTests : LevelTest {
             Assert.False(r.GetComponent<NavMeshAgent>().enabled);
             Assert.False(r.GetComponent<Rigidbody>().isKinematic);
         });
-        Assert.True(Printed("flesh_slice") > 0 && Printed("wilhelm_scream") > 0);
-        Assert.Equal(3, Printed("flesh_slice") + Printed("wilhelm_scream"));
-        Assert.Equal(Printed("flesh_slice"), Printed("smacked_a_guy"));
-        Assert.Equal(Printed("flesh_slice"), Printed("flesh_impact"));
+        Assert.True(Plays("Enemy(Clone)", "flesh_slice") > 0 && Plays("Enemy(Clone)", "wilhelm_scream") > 0);
+        Assert.Equal(3, Plays("Enemy(Clone)", "flesh_slice") + Plays("Enemy(Clone)", "wilhelm_scream"));
+        Assert.Equal(Plays("Enemy(Clone)", "flesh_slice"), Plays("Enemy(Clone)", "smacked_a_guy"));
+        Assert.Equal(Plays("Enemy(Clone)", "flesh_slice"), Plays("Sword", "flesh_impact"));
         Assert.Equal(3, Splats.Length);
         Assert.True(Ragdolls.Max(r => (r.transform.position - spot).magnitude) > 0.5f);
         GameObject[] cut = Ragdolls;
@@ -100,7 +99,7 @@ public class EnemyTests : LevelTest {
         block.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.6f, 0.4f);
         Play(Swipe.Split(';'));
         Assert.Empty(Ragdolls);
-        Assert.Equal(0, Printed("flesh_slice"));
+        Assert.Equal(0, Plays("Enemy(Clone)", "flesh_slice"));
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +15,9 @@ public abstract class LevelTest {
         // Half a second and more at rest clears what the last test left in the scripts' static state.
         Play("40");
     }
+
+    /// <summary>How many times source played a sound whose name starts with sound.</summary>
+    protected int Plays(string source, string sound) => printed.ToString().Split('\n').Count(l => l.StartsWith($"{source} plays {sound}"));
 
     protected static void Play(params string[] lines) {
         foreach (string line in lines) Assert.True(Program.Play(line), line);

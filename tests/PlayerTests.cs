@@ -23,7 +23,7 @@ public class PlayerTests : LevelTest {
         Play("150 Fire1");
         Assert.Equal(1, Player.position.y, 3);
         Play("1", "1 Fire1");
-        Assert.Equal(2, printed.ToString().Split('\n').Count(l => l.Trim() == "Player plays jump1"));
+        Assert.Equal(2, Plays("Player", "jump1"));
     }
 
     [Fact]
