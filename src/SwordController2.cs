@@ -42,17 +42,15 @@ public class SwordController2 : MonoBehaviour
         // With one previous direction, the stick must still be on it; with two, which one is
         // accepted depends on the rotation sense chosen on the first step of the action.
         if ((a_prevJoystickDirTwo == -1 && (a_prevJoystickDir == -1 || (currJoystickDir == a_prevJoystickDir))) || (a_prevJoystickDirTwo != -1 && ((currJoystickDir == a_prevJoystickDir && stickCCWRot) || (currJoystickDir == a_prevJoystickDirTwo && !stickCCWRot) || ((currJoystickDir == a_prevJoystickDir || currJoystickDir == a_prevJoystickDirTwo) && actionStart)))) {
-            // Only a two-direction check on the first step of an action fixes the rotation sense
-            // for the rest of it.
-            if (a_prevJoystickDir != -1 && a_prevJoystickDirTwo != -1) {
+            // Only a two-direction check whose step the stick takes, on the first step of an
+            // action, fixes the rotation sense for the rest of it.
+            if (a_prevJoystickDir != -1 && a_prevJoystickDirTwo != -1 && GetJoystickDir(a_fRange) == (a_prevJoystickDir + 3) % 4) {
                 if (currJoystickDir == a_prevJoystickDir && actionStart) {
                     stickCCWRot = true;
                 } else if (actionStart) {
                     stickCCWRot = false;
                 }
             }
-
-            actionStart = false;
 
             if (Input.GetAxis("Vertical2") > a_fRange) {
                 return 0;
@@ -130,6 +128,11 @@ public class SwordController2 : MonoBehaviour
                 currJoystickDir = 0;
                 isJabbing = true;
                 actionTimer = Time.time + jabLength;
+            }
+
+            // The first spin step, swipe or jab ends the action's start.
+            if (spinCount > 0 || isSwiping || isJabbing) {
+                actionStart = false;
             }
 
             // While the stick is still held past half range with no action decided, the one second

@@ -52,9 +52,22 @@ public class OrbitSwordTests : LevelTest {
         Assert.True(SwordCollider.enabled);
         Assert.Equal(3.15f, Reach, 3);
         Play("15");
-        float turn = Angle - before;
-        Assert.Equal(way, System.Math.Sign(turn - 360 * System.Math.Floor((turn + 180) / 360)));
+        Assert.Equal(way, Way(Angle - before));
     }
+
+    [Theory]
+    [InlineData("10 Vertical2=1;5 Horizontal2=1;5 Vertical2=-1;5 Horizontal2=-1", 1)]
+    [InlineData("10 Vertical2=1;5 Horizontal2=-1;5 Vertical2=-1;5 Horizontal2=1", -1)]
+    public void ASpinTurnsTheWayTheStickTurns(string lines, int way) {
+        Play(lines.Split(';'));
+        Assert.Equal(2.15f, Reach, 3);
+        float before = Angle;
+        Play("1");
+        Assert.Equal(way, Way(Angle - before));
+    }
+
+    /// <summary>1 for a clockwise turn seen from above, -1 for the other way, taking the short way round.</summary>
+    static int Way(float turn) => System.Math.Sign(turn - 360 * System.Math.Floor((turn + 180) / 360));
 
     [Fact]
     public void ThePlayersDeathRemovesTheOrbitSword() {
