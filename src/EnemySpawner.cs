@@ -1,10 +1,13 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Spawns queued enemies one per frame, pausing while any collider occupies its trigger.
 /// </summary>
 public class EnemySpawner : MonoBehaviour {
     private bool spawnerBusy = false;
+    // What stands in the trigger; the spawner is busy while any of it is there.
+    private List<Collider> occupants = new List<Collider>();
 
     public int enemiesToSpawn {
         get;
@@ -27,6 +30,9 @@ public class EnemySpawner : MonoBehaviour {
     }
 	// Update is called once per frame
 	void Update () {
+	   // A collider destroyed or disabled in the trigger leaves it with no exit message.
+	   occupants.RemoveAll(c => c == null || !c.enabled);
+	   spawnerBusy = occupants.Count > 0;
 	   // A busy spawner keeps its queue, and the enemies spawn once the trigger is clear.
 	   if (!spawnerBusy && enemiesToSpawn > 0){
             enemiesToSpawn--;
@@ -34,9 +40,11 @@ public class EnemySpawner : MonoBehaviour {
         }
 	}
     void OnTriggerEnter(Collider other){
+        occupants.Add(other);
         spawnerBusy = true;
     }
     void OnTriggerExit(Collider other){
-        spawnerBusy = false;
+        occupants.Remove(other);
+        spawnerBusy = occupants.Count > 0;
     }
 }

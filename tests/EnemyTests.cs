@@ -86,7 +86,13 @@ public class EnemyTests : LevelTest {
         Play("30");
         Assert.True(spawner.IsBusy);
         Assert.Equal(1, spawner.enemiesToSpawn);
+        GameObject block = new GameObject("Block");
+        block.transform.position = spawner.transform.position;
+        block.AddComponent<BoxCollider>();
         Play("30 Vertical=1", "1");
+        Assert.Equal(1, spawner.enemiesToSpawn);
+        Object.Destroy(block);
+        Play("2");
         Assert.Equal(0, spawner.enemiesToSpawn);
         Assert.Contains(Enemies, e => e.transform.position.x < 0);
     }
