@@ -11,6 +11,7 @@ public class BloodSplatter : MonoBehaviour {
     public Material[] bloodSplats = new Material[3];
     public static List<GameObject> bloodSplatters = new List<GameObject>();
     static int bloodSplatCount = 0;
+    static int bloodSplatsDestroyed = 0;
 	void Start () {
         // Random.Range with int bounds excludes the upper bound, so this picks index 0, 1 or 2 and
         // needs at least three materials.
@@ -36,10 +37,11 @@ public class BloodSplatter : MonoBehaviour {
     }
     void Update (){
 	   Debug.DrawRay(startPos, -transform.up * 6, Color.green); 
-        if(bloodSplatCount > 100){
-            // Once more than 100 exist, this destroys the entry that is 100 behind the newest, e.g.
-            // count 105 destroys index 4; the list itself never shrinks.
-            Destroy(bloodSplatters[bloodSplatCount-101]);
+        while(bloodSplatCount - bloodSplatsDestroyed > 100){
+            // Destroys, oldest first, every entry that is 100 or more behind the newest, e.g. count
+            // 105 destroys up to index 4, even when several splats came in one frame; the list
+            // itself never shrinks.
+            Destroy(bloodSplatters[bloodSplatsDestroyed++]);
         }
     }
 }

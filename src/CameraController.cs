@@ -12,8 +12,7 @@ public class CameraController : MonoBehaviour {
         // player.
         camDir = new Vector3(-10.5f, 15, -10.5f);
         camDir = camDir.normalized;
-        // Hides the renderers of everything on layer 8; if none exist the lookup returns null and
-        // the loop below would throw.
+        // Hides the renderers of everything on layer 8.
         GameObject[] wallObjs = FindGameObjectsWithLayer(8);
         foreach (GameObject wall in wallObjs){
             wall.GetComponent<MeshRenderer>().enabled = false;
@@ -37,7 +36,7 @@ public class CameraController : MonoBehaviour {
             }
         }
         if (goList.Count == 0) {
-            return null;
+            return new GameObject[0];
         }
         return goList.ToArray();
     }
