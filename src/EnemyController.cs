@@ -49,9 +49,8 @@ public class EnemyController : MonoBehaviour {
         if (agent.enabled == false) {
             return;
         }
-        // 0b01010 is layer 10; the tag change stops SpawnManager counting this body as a live
-        // enemy.
-        gameObject.layer = 0b01010;
+        // The tag change stops SpawnManager counting this body as a live enemy.
+        gameObject.layer = 10;
         gameObject.tag = "Ragdoll";
         agent.enabled = false;
         GetComponent<Rigidbody>().isKinematic = false;
