@@ -9,14 +9,14 @@ public class ButtonController : MonoBehaviour {
     public float activationTime = 2;
     public GameObject[] linkedDoors;
     public string[] rotationType;
-    /// <summary>
-    /// Holds each door's starting Euler angles, so every swing rotates from the rest pose rather
-    /// than accumulating.
-    /// </summary>
     Vector3[] defaultRotation;
     bool                returningToDefault = false;
     float               activeTimer = 0;
     float               aiTimer = 0;
+    /// <summary>
+    /// Holds each door's starting Euler angles, so every swing rotates from the rest pose rather
+    /// than accumulating.
+    /// </summary>
     Vector3[] nativeAngles;
     public bool IsActive(){
         return (activeTimer > Time.time);
