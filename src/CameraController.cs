@@ -35,9 +35,6 @@ public class CameraController : MonoBehaviour {
                 goList.Add(obj);
             }
         }
-        if (goList.Count == 0) {
-            return new GameObject[0];
-        }
         return goList.ToArray();
     }
 }
